@@ -53,7 +53,7 @@ namespace SBCommonLib
     public class TrackIDItemXML
     {
         [XmlElement("TRACKID")]
-        public uint TrackID { get; set; }   // Key : TRACK ID
+        public int TrackID { get; set; }   // Key : TRACK ID
         /// <summary>
         /// May be null after deserialization; the loader then keeps the 24 empty hours that a new
         /// TrackIDItem starts with.

@@ -9,25 +9,15 @@ namespace SBCommonLib
     /// Progress table for one camera schedule: m_lstOneDayItem holds one OneDayItem per day, each
     /// holding one TrackIDItem per track, each holding an hourly list of backed-up time ranges.
     /// </summary>
-    public class CameraProgressTimeTableUnit
+    public partial class CameraProgressTimeTableUnit
     {
         public Guid m_nScheduleID = Guid.Empty;
         public string m_strMacAddress = "";
         public Guid m_nCamUID = Guid.Empty;
         public Guid m_nCamUuID = Guid.Empty;
-        public DateTime m_BackupTime = new DateTime(1987, 01, 01, 00, 00, 0000);
-
-        public DateTime m_ExpectMaxDt = new DateTime(1987, 01, 01, 00, 00, 0000);
-        public DateTime m_ExpectMinDt = new DateTime(1987, 01, 01, 00, 00, 0000);
-
-        public uint m_nHolidayScheduleID;
         public uint m_nTotalDays;
 
         public List<OneDayItem> m_lstOneDayItem = new List<OneDayItem>();
-
-        public CameraProgressTimeTableUnit()
-        {
-        }
 
         /// <summary>
         /// Builds m_nTotalDays empty days right away, so DateOfWeek indexes are valid from 0 to
@@ -400,6 +390,11 @@ namespace SBCommonLib
             {
                 public int m_nHour;
                 public List<ProgressItem> m_lstProgressItem = new List<ProgressItem>();
+
+                public void Clear()
+                {
+                    m_lstProgressItem.Clear();
+                }
 
                 #region Progress Item
 

@@ -8,6 +8,7 @@ using System.Diagnostics;
 using System.Threading;
 using System.ServiceProcess;
 using System.Management;
+using CommonLib;
 using CommunitLib_VELLEVIK = CommonLib.CommUtil;
 
 namespace SBCommonLib
