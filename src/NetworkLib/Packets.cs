@@ -53,8 +53,8 @@ namespace NetworkLib
 
     public class SendPacket : IDisposable
     {
-        public Socket Sock;
-        public byte[] Buffer;
+        internal Socket Sock;
+        internal byte[] Buffer;
 
         public SendPacket(Socket sock, byte[] buffer)
         {

@@ -3,16 +3,12 @@ using System.Collections.Generic;
 using CommonLib;
 using SBCommonLib;
 using Xunit;
+using static SBCommonLib.Tests.ProgressTimeTableTests;
 
 namespace SBCommonLib.Tests
 {
     public class PlanningTests
     {
-        private static SYSTEM_TIME At(int hour, int minute, int second)
-        {
-            return new SYSTEM_TIME(2026, 3, 2, hour, minute, second, 0);
-        }
-
         private static ManagedScheduleInfo Event(int hour, int minute, int second, int endMinute, int endSecond)
         {
             return new ManagedScheduleInfo

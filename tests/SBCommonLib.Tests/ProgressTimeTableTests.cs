@@ -8,7 +8,7 @@ namespace SBCommonLib.Tests
 {
     public class ProgressTimeTableTests
     {
-        private static SYSTEM_TIME At(int hour, int minute, int second)
+        internal static SYSTEM_TIME At(int hour, int minute, int second)
         {
             return new SYSTEM_TIME(2026, 3, 2, hour, minute, second, 0);
         }
