@@ -185,7 +185,7 @@ namespace SBCommonLib
             int nHeaderSize = Marshal.SizeOf(typeof(CommonLib.Network.CS_HEADER_PACKET));
             int nOffset = Marshal.SizeOf(header);
             // This mode reads only RESPONSE_STATUS. Any other command is ignored.
-            string message = Encoding.UTF8.GetString(packet.Buffer, nOffset, packet.Buffer.Length - nOffset);
+            string message = Encoding.UTF8.GetString(packet.Buffer, nOffset, header.nBodySize);
 
             if (header.nCommand == (UInt32)CommonLib.Network.CS_PACKET_CMD.RESPONSE_STATUS)         // DISPLAY_STATUS 
             {
@@ -225,9 +225,8 @@ namespace SBCommonLib
             CommonLib.Network.CS_HEADER_PACKET header = CommonLib.Network.CS_HEADER_PACKET.Read_BytesToHeader(packet.Buffer);
             int nHeaderSize = Marshal.SizeOf(typeof(CommonLib.Network.CS_HEADER_PACKET));
             int nOffset = Marshal.SizeOf(header);
-            // The XML text is decoded from the end of the header up to the end of the whole
-            // buffer, not up to header plus nBodySize.
-            string message = Encoding.UTF8.GetString(packet.Buffer, nOffset, packet.Buffer.Length - nOffset);
+            // The XML text is the nBodySize bytes after the header; anything past them is not read.
+            string message = Encoding.UTF8.GetString(packet.Buffer, nOffset, header.nBodySize);
 
             // SCHEDULE_BACKUP  ========================================================================================
             if (header.nCommand == (UInt32)CommonLib.Network.CS_PACKET_CMD.REQUEST_APPLY_BACKUPLIST)    //APPLY_BACKUP_LIST            // 1 : APPLY_BACKUP_LIST

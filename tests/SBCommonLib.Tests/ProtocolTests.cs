@@ -154,6 +154,22 @@ namespace SBCommonLib.Tests
         }
 
         [Fact]
+        public void BytesPastTheBodyAreNotRead()
+        {
+            foreach (bool bScheduleBackup in new[] { false, true })
+            {
+                // The status packet is followed in the buffer by the first bytes of the next one.
+                byte[] packet = Packet(REQ_TYPE.REQ_GET_STATUS, new SBCommandMsgXml());
+                byte[] both = new byte[packet.Length + 40];
+                packet.CopyTo(both, 0);
+                Array.Copy(Packet(REQ_TYPE.REQ_INIT_BACKUP, new SBCommandMsgXml()), 0, both, packet.Length, 40);
+                m_Manager.IsScheduleBackup = bScheduleBackup;
+                m_Manager.OnReceived(new NetworkLib.RecvPacket(both));
+                Assert.Equal(bScheduleBackup ? SB_CMD_TYPE.CHANGE_DEVICE_NAME : SB_CMD_TYPE.DISPLAY_STATUS, Next(m_ManagerCalls).m_nCmdType);
+            }
+        }
+
+        [Fact]
         public void RequestsThatCannotBeSentSayWhy()
         {
             Assert.Equal(0, m_Manager.Request_ConfMan(Request(SB_CMD_TYPE.APPLY_BACKUP_LIST, 0)));
