@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Xml;
 using System.Xml.Serialization;
@@ -502,27 +503,28 @@ namespace SBCommonLib
                                 {
                                     String strParseElement = null;
 
-                                    // This is a substring replace, so a UID contained in a longer
-                                    // UID is also rewritten, e.g. removing 1 turns 12 into 02.
-                                    strParseElement = Node_SubXMLWeekTimeTable.SelectSingleNode(XMLWeekTimeTable.Field.Fri).InnerText.Replace(DeviceUID, "0");
+                                    // Only the whole UID is replaced, where no digit touches it, so
+                                    // removing 1 leaves 12 as it is.
+                                    String strUIDPattern = "(?<![0-9])" + Regex.Escape(DeviceUID) + "(?![0-9])";
+                                    strParseElement = Regex.Replace(Node_SubXMLWeekTimeTable.SelectSingleNode(XMLWeekTimeTable.Field.Fri).InnerText, strUIDPattern, "0");
                                     Node_SubXMLWeekTimeTable.SelectSingleNode(XMLWeekTimeTable.Field.Fri).InnerText = strParseElement;
 
-                                    strParseElement = Node_SubXMLWeekTimeTable.SelectSingleNode(XMLWeekTimeTable.Field.Mon).InnerText.Replace(DeviceUID, "0");
+                                    strParseElement = Regex.Replace(Node_SubXMLWeekTimeTable.SelectSingleNode(XMLWeekTimeTable.Field.Mon).InnerText, strUIDPattern, "0");
                                     Node_SubXMLWeekTimeTable.SelectSingleNode(XMLWeekTimeTable.Field.Mon).InnerText = strParseElement;
 
-                                    strParseElement = Node_SubXMLWeekTimeTable.SelectSingleNode(XMLWeekTimeTable.Field.Sat).InnerText.Replace(DeviceUID, "0");
+                                    strParseElement = Regex.Replace(Node_SubXMLWeekTimeTable.SelectSingleNode(XMLWeekTimeTable.Field.Sat).InnerText, strUIDPattern, "0");
                                     Node_SubXMLWeekTimeTable.SelectSingleNode(XMLWeekTimeTable.Field.Sat).InnerText = strParseElement;
 
-                                    strParseElement = Node_SubXMLWeekTimeTable.SelectSingleNode(XMLWeekTimeTable.Field.Sun).InnerText.Replace(DeviceUID, "0");
+                                    strParseElement = Regex.Replace(Node_SubXMLWeekTimeTable.SelectSingleNode(XMLWeekTimeTable.Field.Sun).InnerText, strUIDPattern, "0");
                                     Node_SubXMLWeekTimeTable.SelectSingleNode(XMLWeekTimeTable.Field.Sun).InnerText = strParseElement;
 
-                                    strParseElement = Node_SubXMLWeekTimeTable.SelectSingleNode(XMLWeekTimeTable.Field.Tue).InnerText.Replace(DeviceUID, "0");
+                                    strParseElement = Regex.Replace(Node_SubXMLWeekTimeTable.SelectSingleNode(XMLWeekTimeTable.Field.Tue).InnerText, strUIDPattern, "0");
                                     Node_SubXMLWeekTimeTable.SelectSingleNode(XMLWeekTimeTable.Field.Tue).InnerText = strParseElement;
 
-                                    strParseElement = Node_SubXMLWeekTimeTable.SelectSingleNode(XMLWeekTimeTable.Field.Tur).InnerText.Replace(DeviceUID, "0");
+                                    strParseElement = Regex.Replace(Node_SubXMLWeekTimeTable.SelectSingleNode(XMLWeekTimeTable.Field.Tur).InnerText, strUIDPattern, "0");
                                     Node_SubXMLWeekTimeTable.SelectSingleNode(XMLWeekTimeTable.Field.Tur).InnerText = strParseElement;
 
-                                    strParseElement = Node_SubXMLWeekTimeTable.SelectSingleNode(XMLWeekTimeTable.Field.Wed).InnerText.Replace(DeviceUID, "0");
+                                    strParseElement = Regex.Replace(Node_SubXMLWeekTimeTable.SelectSingleNode(XMLWeekTimeTable.Field.Wed).InnerText, strUIDPattern, "0");
                                     Node_SubXMLWeekTimeTable.SelectSingleNode(XMLWeekTimeTable.Field.Wed).InnerText = strParseElement;
                                 }
                             }

@@ -68,7 +68,7 @@ namespace SBCommonLib.Tests
         {
             XMLControls controls = new XMLControls();
             controls.AddBackupUnit(Unit("11", "11", "cam-a"));
-            controls.AddBackupUnit(Unit("12", "11#12", "cam-b"));
+            controls.AddBackupUnit(Unit("12", "11#112", "cam-b"));
 
             controls.UpdateTimeTable_Element("UID", "13", "12");
             Assert.Equal(new List<uint> { 0, 11, 13 }, controls.GetUIDS());
@@ -77,7 +77,7 @@ namespace SBCommonLib.Tests
             week.m_listXMLElement[XMLWeekTimeTable.Field.Sun] = "11";
             controls.UpdateTimeTable_SubNode("XMLWeekTimeTable", week, "11");
             Assert.Equal("00000011", controls.GetElement("XMLWeekTimeTable", "11"));
-            Assert.Equal("11#12000000", controls.GetElement("XMLWeekTimeTable", "13"));
+            Assert.Equal("11#112000000", controls.GetElement("XMLWeekTimeTable", "13"));
 
             XMLCHLastSuccessCameras last = new XMLCHLastSuccessCameras();
             last.m_listXMLElement[XMLCHLastSuccessCameras.Field.CamUID] = "cam-z";
@@ -88,7 +88,7 @@ namespace SBCommonLib.Tests
 
             controls.DeleteSubXMLBackupUnit("11");
             Assert.Equal(new List<uint> { 0, 13 }, controls.GetUIDS());
-            Assert.Equal("0#12000000", controls.GetElement("XMLWeekTimeTable", "13"));
+            Assert.Equal("0#112000000", controls.GetElement("XMLWeekTimeTable", "13"));
 
             controls.DeleteLastSuccessCameras("13");
             Assert.Equal("", controls.GetElement("XMLCHLastSuccessCameras", "13"));
