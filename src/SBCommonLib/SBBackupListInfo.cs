@@ -54,7 +54,7 @@ namespace SBCommonLib
 			DateTime dtSymbolized = dtOrigianl.AddDays(dGapDays);
 
 			if (bAddDayFolder)
-				temp += "\\" + dtSymbolized.Year + dtSymbolized.Month + dtSymbolized.Day;
+				temp += "\\" + dtSymbolized.Year + dtSymbolized.Month.ToString("00") + dtSymbolized.Day.ToString("00");
 			return temp;
 		}
 	}

@@ -112,11 +112,11 @@ namespace SBCommonLib.Tests
             CameraTimeTableUnit unit = new CameraTimeTableUnit { m_nCamUID = Guid.NewGuid(), m_strDeviceName = "NVR/1", m_nSBBackupListUID = 77 };
             DataCenter.GetInstance().AddObject(unit.m_nCamUID, new Camera { Name = "Front/Door" });
             SBBackupListInfo.m_lstBackupList.Add(new SBBackupList { m_nBackupListUID = 77, m_strBackupLocation = "D:\\Backup" });
-            DateTime yesterday = DateTime.Now.AddDays(-1);
+            DateTime fifthOfJanuary = new DateTime(DateTime.Now.Year + 1, 1, 5, 12, 0, 0);
 
             Assert.Equal("D:\\Backup\\NVR_1_Front_Door", SBBackupListInfo.GetBackupLocation(unit, false, 0));
-            Assert.Equal("D:\\Backup\\NVR_1_Front_Door\\" + yesterday.Year + yesterday.Month + yesterday.Day,
-                SBBackupListInfo.GetBackupLocation(unit, true, -1));
+            Assert.Equal("D:\\Backup\\NVR_1_Front_Door\\" + fifthOfJanuary.Year + "0105",
+                SBBackupListInfo.GetBackupLocation(unit, true, (fifthOfJanuary - DateTime.Now).TotalDays));
             Assert.Null(SBBackupListInfo.GetSbBackupList(78).m_strBackupLocation);
         }
 
