@@ -54,9 +54,8 @@ namespace SBCommonLib
 				m_listEventType.Add(m_nRecType);
 			}
 
-			// A sound event also enables emotional events; this add skips the duplicate check, so
-			// repeated calls can add it again.
-			if (m_nRecType == RECORD_TYPE.RECORD_EVENT_SOUND)
+			// A sound event also enables emotional events, added once like any other type.
+			if (m_nRecType == RECORD_TYPE.RECORD_EVENT_SOUND && m_listEventType.Contains(RECORD_TYPE.RECORD_EVENT_EMOTIONAL) == false)
 			{
 				m_listEventType.Add(RECORD_TYPE.RECORD_EVENT_EMOTIONAL);
 			}
@@ -86,10 +85,14 @@ namespace SBCommonLib
 		}
 
 		/// <summary>
-		/// Both sides are dereferenced, so a null operand throws instead of comparing.
+		/// A null operand equals only another null.
 		/// </summary>
 		public static bool operator ==(CompareEventType lhs, CompareEventType rhs)
 		{
+			if ((object)lhs == null || (object)rhs == null)
+			{
+				return (object)lhs == (object)rhs;
+			}
 
 			// A missing MAC address never matches, even when both are missing.
 			if (lhs.strMACAddress == null && rhs.strMACAddress == null)

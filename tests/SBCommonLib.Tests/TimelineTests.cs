@@ -75,6 +75,8 @@ namespace SBCommonLib.Tests
 
             Assert.False(a == new CompareEventType("other", cam));
             Assert.False(new CompareEventType(null, cam) == new CompareEventType(null, cam));
+            Assert.False(a == null);
+            Assert.True(a != null);
         }
     }
 }
