@@ -206,6 +206,7 @@ namespace SBCommonLib
             Dictionary<string, NetResource> dic = new Dictionary<string, NetResource>();
 
             IntPtr enumHandle = new IntPtr();
+            IntPtr buffer = IntPtr.Zero;
             try
             {
                 int retVal = WNetOpenEnum(RESOURCE_SCOPE.RESOURCE_REMEMBERED,
@@ -226,7 +227,7 @@ namespace SBCommonLib
                 int count = -1;
                 int bufferSize = 16384;
 
-                IntPtr buffer = Marshal.AllocHGlobal(bufferSize);
+                buffer = Marshal.AllocHGlobal(bufferSize);
                 retVal = WNetEnumResource(enumHandle, ref count, buffer, ref bufferSize);
                 
                 // The loop keeps going while a call succeeds or still reports entries. Once the
@@ -234,7 +235,7 @@ namespace SBCommonLib
                 // ends the loop.
                 while (retVal == 0 || count > 0)
                 {
-                    int offset = buffer.ToInt32();
+                    long offset = buffer.ToInt64();
                     for (int i = 0; i < count; i++)
                     {
                         NetResource netResource = (NetResource)Marshal.PtrToStructure(new IntPtr(offset), typeof(NetResource));
@@ -256,10 +257,15 @@ namespace SBCommonLib
                     bufferSize = 16384;
                     retVal = WNetEnumResource(enumHandle, ref count, buffer, ref bufferSize);
                 }
-                Marshal.FreeHGlobal(buffer);
-                retVal = WNetCloseEnum(enumHandle);
             }
             catch (Exception) {}
+            finally
+            {
+                // Runs on every exit, so a throw inside the loop frees the buffer and handle too.
+                Marshal.FreeHGlobal(buffer);
+                if (enumHandle != IntPtr.Zero)
+                    WNetCloseEnum(enumHandle);
+            }
 
             return dic;
         }
@@ -650,9 +656,9 @@ namespace SBCommonLib
             // treated as "".
             process.StartInfo.Arguments = "use \"" + (strDrive ?? "").Replace("\"", "") + "\" /delete /YES";
             process.Start();
-            // The process is not waited on and its exit code is not read. The fixed 1 second pause
-            // is the only gap before the caller continues.
-            Thread.Sleep(1000);
+            // The caller continues once the command has ended; its exit code is not read.
+            process.WaitForExit();
+            process.Dispose();
         }
 
         /// <summary>
