@@ -72,9 +72,14 @@ namespace NetworkLib
                 m_Sock.Close();
         }
 
+        /// <summary>
+        /// Closes the session and takes it off its acceptor's list.
+        /// </summary>
         public void Dispose()
         {
             Close();
+            if (OnRemoved != null)
+                OnRemoved(this);
         }
 
         /// <summary>

@@ -230,6 +230,7 @@ namespace SBCommonLib
                     m_bHolding = true;
                     if (m_bHoldingTerminate)
                     {
+                        m_bHolding = false;
                         return;
                     }
                     Console.WriteLine("Queue가 가득 찼긔 ~ㅠㅠㅠㅠㅠㅠ " + this.TTUnit.m_strDeviceName + " " + this.TTUnit.m_nDeviceUID);
@@ -324,8 +325,9 @@ namespace SBCommonLib
             }
             catch
             {
-                // An exception from a handler ends this thread; if still running, a fresh pump
-                // thread replaces it, and the message or frame in hand is lost.
+                // An exception from a handler ends this thread; the message or frame in hand is
+                // dropped before a fresh pump thread, if still running, replaces it.
+                m_Objmed = null;
                 if (m_bRun)
                 {
                     m_th = new Thread(new ThreadStart(Thread_PumpMsg));
@@ -337,7 +339,6 @@ namespace SBCommonLib
                 lock (_lockMedQueue)
                 {
                     msg = null;
-                    m_Objmed = null;
                 }
             }
         }

@@ -98,10 +98,15 @@ namespace SBCommonLib
             }
             catch (Exception e)
             {
-                // On any failure, a half-built session is disposed and the exception is swallowed.
+                // On any failure, a half-built session is disposed, or the accepted socket closed
+                // when no session was made, and the exception is swallowed.
                 if (Session != null)
                 {
                     Session.Dispose();
+                }
+                else
+                {
+                    Info.m_Client.Close();
                 }
             }
         }
