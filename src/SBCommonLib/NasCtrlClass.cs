@@ -9,7 +9,6 @@ using System.Threading;
 using System.ServiceProcess;
 using System.Management;
 using CommonLib;
-using CommunitLib_VELLEVIK = CommonLib.CommUtil;
 
 namespace SBCommonLib
 {
@@ -240,10 +239,9 @@ namespace SBCommonLib
                     {
                         NetResource netResource = (NetResource)Marshal.PtrToStructure(new IntPtr(offset), typeof(NetResource));
                         
-                        // Bit 2 is RESOURCEUSAGE_CONTAINER. Container entries are enumerated
-                        // recursively, but the recursive call's dictionary is discarded and never
-                        // merged into this one.
-                        if (2 == ((int)netResource.dwUsage & 2))
+                        // Container entries are enumerated recursively, but the recursive call's
+                        // dictionary is discarded and never merged into this one.
+                        if (RESOURCEUSAGE_CONTAINER == ((int)netResource.dwUsage & RESOURCEUSAGE_CONTAINER))
                         {
                             WNetResource(netResource);
                         }
@@ -469,9 +467,8 @@ namespace SBCommonLib
             int ret;
             if (promptUser)
             {
-                // 0x8 | 0x10 are CONNECT_INTERACTIVE and CONNECT_PROMPT, which allow the system to
-                // ask the user for credentials.
-                ret = WNetUseConnection(IntPtr.Zero, nr, password, username, 0x00000008 | 0x00000010, null, null, null);
+                // These flags allow the system to ask the user for credentials.
+                ret = WNetUseConnection(IntPtr.Zero, nr, password, username, CONNECT_INTERACTIVE | CONNECT_PROMPT, null, null, null);
             }
             else
             {
@@ -719,7 +716,7 @@ namespace SBCommonLib
                 // The IsOverWrite registry flag is true while the service is being reconfigured.
                 // The finally block sets it back to false on every exit path, including
                 // exceptions.
-                CommunitLib_VELLEVIK.SetRegValue("ScheduleBackup\\IsOverWrite", true);
+                CommUtil.SetRegValue("ScheduleBackup\\IsOverWrite", true);
                 // The stop result is not checked. Change is attempted even if the service did not
                 // stop within the wait.
                 bool bret = StopWin32Service(strServiceName);
@@ -763,7 +760,7 @@ namespace SBCommonLib
                     return false;
                 }
                 bret = StartWin32Service(strServiceName);
-                CommunitLib_VELLEVIK.SetRegValue("ScheduleBackup\\IsOverWrite", false);
+                CommUtil.SetRegValue("ScheduleBackup\\IsOverWrite", false);
                 return bret;
             }
             catch
@@ -771,7 +768,7 @@ namespace SBCommonLib
             }
             finally
             {
-                CommunitLib_VELLEVIK.SetRegValue("ScheduleBackup\\IsOverWrite", false);
+                CommUtil.SetRegValue("ScheduleBackup\\IsOverWrite", false);
             }
             return false;
         }
@@ -896,7 +893,6 @@ namespace SBCommonLib
         {
             // Returns the first unused letter from A: to Z:, without a trailing backslash, for
             // example "E:". Returns "" when all 26 letters are taken.
-            string STR_RET = "";
             DriveInfo[] di = DriveInfo.GetDrives();
             List<string> lstDrive = new List<string>();
 
@@ -932,7 +928,7 @@ namespace SBCommonLib
             {
                 return lstDrive[0].Replace(@"\", "");
             }
-            return STR_RET;
+            return "";
         }
 
         /// <summary>
@@ -971,8 +967,7 @@ namespace SBCommonLib
             else
             {
                 // Every occurrence of the drive text is replaced, not only the leading one.
-                string RET_STR = path.Replace(GetDriveLetter(path), possibleDriveLetter);
-                return RET_STR;
+                return path.Replace(GetDriveLetter(path), possibleDriveLetter);
             }
         }
 
