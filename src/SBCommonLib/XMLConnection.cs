@@ -55,7 +55,7 @@ namespace SBCommonLib
             if (strAddress.Length == 0)
                 return -1;
             
-            return base.Connect(strAddress, (int)nPort, null);
+            return base.Connect(strAddress, nPort, null);
         }
         /// <summary>
         /// 소켓 접속 해제
@@ -182,7 +182,6 @@ namespace SBCommonLib
         {
             // 명령별 패킷 수신 처리
             CommonLib.Network.CS_HEADER_PACKET header = CommonLib.Network.CS_HEADER_PACKET.Read_BytesToHeader(packet.Buffer);
-            int nHeaderSize = Marshal.SizeOf(typeof(CommonLib.Network.CS_HEADER_PACKET));
             int nOffset = Marshal.SizeOf(header);
             // This mode reads only RESPONSE_STATUS. Any other command is ignored.
             string message = Encoding.UTF8.GetString(packet.Buffer, nOffset, header.nBodySize);
@@ -223,7 +222,6 @@ namespace SBCommonLib
         {
             // 명령별 패킷 수신 처리
             CommonLib.Network.CS_HEADER_PACKET header = CommonLib.Network.CS_HEADER_PACKET.Read_BytesToHeader(packet.Buffer);
-            int nHeaderSize = Marshal.SizeOf(typeof(CommonLib.Network.CS_HEADER_PACKET));
             int nOffset = Marshal.SizeOf(header);
             // The XML text is the nBodySize bytes after the header; anything past them is not read.
             string message = Encoding.UTF8.GetString(packet.Buffer, nOffset, header.nBodySize);
@@ -352,7 +350,6 @@ namespace SBCommonLib
                 {
                     /// 4-3. 상태 출력 요청 ///
                     CommonLib.Network.CS_HEADER_PACKET headerReq = new CommonLib.Network.CS_HEADER_PACKET();
-                    int HeadSize = Marshal.SizeOf(typeof(CommonLib.Network.CS_HEADER_PACKET));
 
                     SBCommandMsgXml SBCommandMsgXmlReq = new SBCommandMsgXml();
                     SBCommandMsgXmlReq.SBReqType = (UInt32)SB_CMD_TYPE.DISPLAY_STATUS;
@@ -441,7 +438,6 @@ namespace SBCommonLib
                     //BACKUP 적용 패킷
 
                     CommonLib.Network.CS_HEADER_PACKET headerReq = new CommonLib.Network.CS_HEADER_PACKET();
-                    int HeadSize = Marshal.SizeOf(typeof(CommonLib.Network.CS_HEADER_PACKET));
 
                     SBCommandMsgXml SBCommandMsgXmlReq = new SBCommandMsgXml();
                     // The backup list request carries only the command type, and its header uses
@@ -458,7 +454,6 @@ namespace SBCommonLib
                 {
                     /// 4-3. 상태 출력 요청 ///
                     CommonLib.Network.CS_HEADER_PACKET headerReq = new CommonLib.Network.CS_HEADER_PACKET();
-                    int HeadSize = Marshal.SizeOf(typeof(CommonLib.Network.CS_HEADER_PACKET));
 
                     SBCommandMsgXml SBCommandMsgXmlReq = new SBCommandMsgXml();
                     SBCommandMsgXmlReq.SBReqType = (UInt32)SBRequest.m_nCmdType;
@@ -478,7 +473,6 @@ namespace SBCommonLib
                 {
                     /// 4-4. 상태 출력 Thread 종료 요청 ///
                     CommonLib.Network.CS_HEADER_PACKET headerReq = new CommonLib.Network.CS_HEADER_PACKET();
-                    int HeadSize = Marshal.SizeOf(typeof(CommonLib.Network.CS_HEADER_PACKET));
 
                     SBCommandMsgXml SBCommandMsgXmlReq = new SBCommandMsgXml();
                     SBCommandMsgXmlReq.SBReqType = (UInt32)SBRequest.m_nCmdType;
@@ -494,7 +488,6 @@ namespace SBCommonLib
                 {
                     /// 4-5. 객체 생성 요청 ///
                     CommonLib.Network.CS_HEADER_PACKET headerReq = new CommonLib.Network.CS_HEADER_PACKET();
-                    int HeadSize = Marshal.SizeOf(typeof(CommonLib.Network.CS_HEADER_PACKET));
 
                     SBCommandMsgXml SBCommandMsgXmlReq = new SBCommandMsgXml();
                     SBCommandMsgXmlReq.SBReqType = (UInt32)SBRequest.m_nCmdType;
@@ -510,7 +503,6 @@ namespace SBCommonLib
                 {
                     /// 4-6. 언어 변경 요청 ///
                     CommonLib.Network.CS_HEADER_PACKET headerReq = new CommonLib.Network.CS_HEADER_PACKET();
-                    int HeadSize = Marshal.SizeOf(typeof(CommonLib.Network.CS_HEADER_PACKET));
 
                     SBCommandMsgXml SBCommandMsgXmlReq = new SBCommandMsgXml();
                     SBCommandMsgXmlReq.SBReqType = (UInt32)SBRequest.m_nCmdType;
@@ -527,7 +519,6 @@ namespace SBCommonLib
                 {
                     /// 4-7. 장치 이름 변경 요청 ///
                     CommonLib.Network.CS_HEADER_PACKET headerReq = new CommonLib.Network.CS_HEADER_PACKET();
-                    int HeadSize = Marshal.SizeOf(typeof(CommonLib.Network.CS_HEADER_PACKET));
 
                     SBCommandMsgXml SBCommandMsgXmlReq = new SBCommandMsgXml();
                     SBCommandMsgXmlReq.SBReqType = (UInt32)SBRequest.m_nCmdType;

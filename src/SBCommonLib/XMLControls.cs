@@ -107,12 +107,6 @@ namespace SBCommonLib
 
                     foreach (System.Collections.DictionaryEntry KeyValuePair in InputBackupUnit.m_listXMLElement)
                     {
-                        Object objKey = KeyValuePair.Key;
-                        if (objKey != null)
-                        {
-                            Object objValue = KeyValuePair.Value;
-                        }
-
                         // The week timetable is written as nested elements rather than as the
                         // dictionary value's text.
                         if (KeyValuePair.Key.ToString().Equals(XMLBackupUnit.Field.WeekTimeTable))
@@ -174,7 +168,6 @@ namespace SBCommonLib
 
         public void UpdateChLastSuccessCameras(ref List<XMLCHLastSuccessCameras> xmlCHLastSuccessCameras, string DeviceUID)
         {
-            string CamUIDTitle = XMLCHLastSuccessCameras.Field.CamUID;
             lock (m_objLock)
             {
                 try
@@ -607,8 +600,6 @@ namespace SBCommonLib
                 // No resolver, so external entities and DTDs are not fetched while loading.
                 XMLDoc.XmlResolver = null;
                 XMLDoc.Load(m_strFileName);
-
-                XmlNode NodeRoot = XMLDoc.DocumentElement;
                 return XMLDoc;
             }
             catch (Exception)
