@@ -45,10 +45,10 @@ namespace SBCommonLib
 
             if (nTotalDays > 1)
                 Trace.WriteLine(String.Format("{0} {1} ~ {2} EP {3} {4}", nTrackID, DateTime.Now.GetFormattedString()
-                    , System.DateTime.Now.AddMinutes((double)ExpectMaxDt).DateTimeToYYYYMMDDNHHMMSS(), MacAddress, m_nTrackID));
+                    , System.DateTime.Now.AddMinutes(ExpectMaxDt).DateTimeToYYYYMMDDNHHMMSS(), MacAddress, m_nTrackID));
             else
                 Trace.WriteLine(String.Format("1 {0} {1} ~ {2} EP {3} {4}", nTrackID, DateTime.Now.GetFormattedString()
-                , System.DateTime.Now.AddMinutes((double)ExpectMaxDt).DateTimeToYYYYMMDDNHHMMSS(), MacAddress, m_nTrackID));
+                , System.DateTime.Now.AddMinutes(ExpectMaxDt).DateTimeToYYYYMMDDNHHMMSS(), MacAddress, m_nTrackID));
         }
 
         /// <summary>

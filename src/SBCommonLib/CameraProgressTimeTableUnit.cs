@@ -28,7 +28,7 @@ namespace SBCommonLib
             m_nTotalDays = nTotalDay;
             InitProgress();
         }
-        private int test = 0;
+        private int m_nLastFrameSecond = 0;
         /// <summary>
         /// Returns true only if frameTime falls inside a recorded range of its own hour slot for
         /// that track; an unknown track gives false. DateOfWeek must be below the day count, or the
@@ -54,7 +54,7 @@ namespace SBCommonLib
 
             // Looks only at slot wHour, so ranges kept in the extra DST slot 24 are never matched
             // here.
-            for (int i = 0; i < tempTrackInfo.m_DailyItem.m_lstHourlyItem[(int)frameTime.wHour].m_lstProgressItem.Count; i++)
+            for (int i = 0; i < tempTrackInfo.m_DailyItem.m_lstHourlyItem[nHour].m_lstProgressItem.Count; i++)
             {
                 DailyItem.HourlyItem.ProgressItem ltempProgressItem = tempTrackInfo.m_DailyItem.m_lstHourlyItem[nHour].m_lstProgressItem[i];
                 if( frameTime >= ltempProgressItem.dtStart && frameTime <= ltempProgressItem.dtEnd)
@@ -94,14 +94,14 @@ namespace SBCommonLib
                         }
                         else
                         {
-                            tHourlyItem = m_lstOneDayItem[DateOfWeek].m_lstTrackIDItem[i].m_DailyItem.m_lstHourlyItem[(int)(list[0].StartTime.wHour)];
+                            tHourlyItem = m_lstOneDayItem[DateOfWeek].m_lstTrackIDItem[i].m_DailyItem.m_lstHourlyItem[list[0].StartTime.wHour];
                             break;
                         }
                          
                     }
                     else
                     {
-                        tHourlyItem = m_lstOneDayItem[DateOfWeek].m_lstTrackIDItem[i].m_DailyItem.m_lstHourlyItem[(int)(list[0].StartTime.wHour)];
+                        tHourlyItem = m_lstOneDayItem[DateOfWeek].m_lstTrackIDItem[i].m_DailyItem.m_lstHourlyItem[list[0].StartTime.wHour];
                         break;
                     }
                 }
@@ -170,14 +170,14 @@ namespace SBCommonLib
                         }
                         else
                         {
-                            tHourlyItem = m_lstOneDayItem[DateOfWeek].m_lstTrackIDItem[i].m_DailyItem.m_lstHourlyItem[(int)(objTime.wHour)];
+                            tHourlyItem = m_lstOneDayItem[DateOfWeek].m_lstTrackIDItem[i].m_DailyItem.m_lstHourlyItem[objTime.wHour];
                             break;
                         }
                        
                     }
                     else
                     {
-                        tHourlyItem = m_lstOneDayItem[DateOfWeek].m_lstTrackIDItem[i].m_DailyItem.m_lstHourlyItem[(int)(objTime.wHour)];
+                        tHourlyItem = m_lstOneDayItem[DateOfWeek].m_lstTrackIDItem[i].m_DailyItem.m_lstHourlyItem[objTime.wHour];
                         break;
                     }
                 }
@@ -185,9 +185,9 @@ namespace SBCommonLib
 
             if (tHourlyItem == null)
                 return;
-            if (objTime.wSecond != test)
+            if (objTime.wSecond != m_nLastFrameSecond)
             {
-                test = objTime.wSecond;
+                m_nLastFrameSecond = objTime.wSecond;
             }
 
             bool bExist = false;

@@ -27,7 +27,7 @@ namespace SBCommonLib
 			{
 				return false;
 			}
-			else if (m_listEventType.Count == 7)
+			else if (m_listEventType.Count == SBDefine.TOTAL_EVNET_TYPE)
 			{
 				return true;
 			}
